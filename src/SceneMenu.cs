@@ -1,0 +1,24 @@
+using UnityEngine;
+
+/// <summary>
+/// Menu scene; init and end hooks do nothing here.
+/// </summary>
+public class SceneMenu : SCENE {
+
+
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+
+	public override void SceneInit(){
+	}
+
+	public override void SceneEnd(){
+	}
+}
