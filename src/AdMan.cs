@@ -27,6 +27,7 @@ public class AdMan: Singleton<AdMan>
 
 	void Start()
 	{
+		AdfurikunStart();
 	}
 
 	/// <summary>
