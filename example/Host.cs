@@ -126,6 +126,20 @@ public static class Host
 			sb.Append(FormattableString.Invariant($" @({s.x:F0},{s.y:F0})"));
 		}
 		sb.Append('\n');
-		foreach (Transform t in g.transform) Tree(t.gameObject, depth + 1, sb);
+		var lines = new List<string>();
+		foreach (Transform t in g.transform)
+		{
+			var child = new StringBuilder();
+			Tree(t.gameObject, depth + 1, child);
+			lines.Add(child.ToString());
+		}
+		// Runs of identical leaves (sparkles, fireworks) show once with their count.
+		for (int i = 0; i < lines.Count; i++)
+		{
+			int n = 1;
+			while (i + n < lines.Count && lines[i + n] == lines[i] && lines[i].Count(c => c == '\n') == 1) n++;
+			sb.Append(n == 1 ? lines[i] : lines[i].TrimEnd('\n') + " x" + n + "\n");
+			i += n - 1;
+		}
 	}
 }

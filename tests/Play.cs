@@ -28,6 +28,27 @@ public static class Play
 		return output.ToString();
 	}
 
+	/// <summary>Opens story stage n (1-based) from the menu, turning the stage select's pages.</summary>
+	public static string Stage(int n) =>
+		ToMenu + "click eventLevel1\nwait 60\n" + string.Concat(Enumerable.Repeat("click eventArrowR\nwait 60\n", (n - 1) / 12)) +
+		$"click eventSelButton{(n - 1) % 12:00}\nwait 60\n";
+
+	/// <summary>Opens story stage n and slides its chips into a solved path during the countdown.</summary>
+	public static string Solve(int n, bool throughItem = false)
+	{
+		var m = Solver.Stage(n);
+		return Stage(n) + Solver.Commands(m, Solver.Moves(m, throughItem));
+	}
+
 	public static string[] Looks(string output) =>
 		output.Split("> look\n").Skip(1).Select(s => s.Split("\n> ")[0]).ToArray();
+}
+
+public static class Seed
+{
+	/// <summary>Save data as the game writes it: stage states (0 closed, 1 open, 2 cleared) and stars.</summary>
+	public static void Save(string extra = "")
+	{
+		System.IO.File.WriteAllText(Play.Prefs, "{\"play\":\"save\",\"normal state0\":1" + extra + "}");
+	}
 }
