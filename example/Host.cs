@@ -17,9 +17,9 @@ public static class Host
 		Run(Console.In, Console.Out);
 	}
 
-	public static void Run(TextReader input, TextWriter output)
+	public static void Run(TextReader input, TextWriter output, bool boot = true)
 	{
-		Engine.Boot("SceneBoot");
+		if (boot) Engine.Boot("SceneBoot");
 		string line;
 		while ((line = input.ReadLine()) != null)
 		{

@@ -20,10 +20,18 @@ public static class Play
 	public static string Run(string commands)
 	{
 		PlayerPrefs.FilePath = Prefs;
+		return Run(commands, true);
+	}
+
+	/// <summary>Goes on with more commands in the running game (after Run), as the host would.</summary>
+	public static string More(string commands) => Run(commands, false);
+
+	static string Run(string commands, bool boot)
+	{
 		var output = new StringWriter();
 		var console = Console.Out;
 		Console.SetOut(output);
-		try { Host.Run(new StringReader(commands), output); }
+		try { Host.Run(new StringReader(commands), output, boot); }
 		finally { Console.SetOut(console); }
 		return output.ToString();
 	}

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using UnityEngine;
 
@@ -39,11 +40,13 @@ public static class Solver
 		return null;
 	}
 
-	/// <summary>Each move as the cell that slides into the gap.</summary>
-	public static List<int> Moves(MAPDATA m, bool throughItem)
+	public static List<int> Moves(MAPDATA m, bool throughItem) =>
+		Moves(m, throughItem ? m.eventData.ToList().FindIndex(e => e.type != 0) : -1);
+
+	/// <summary>Each move as the cell that slides into the gap; item is a chip index the path must cross, or -1.</summary>
+	public static List<int> Moves(MAPDATA m, int item)
 	{
 		int n = m.mapSize, start = m.evStart.y * n;
-		int item = throughItem ? m.eventData.ToList().FindIndex(e => e.type != 0) : -1;
 		string Key(int[] b) => string.Join(",", b.Select(c => c == item ? 99 : m.mapData[c]));
 		var first = m.mapDataShuffle.ToArray();
 		var from = new Dictionary<string, (int[] prev, int cell)> { [Key(first)] = (null, -1) };
@@ -88,4 +91,32 @@ public static class Solver
 	}
 
 	static string FormattableStringAt(float x, float y) => ((int)x) + " " + ((int)y);
+}
+
+public static class Endless
+{
+	const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic;
+	static object Field(object o, string f) => o.GetType().GetField(f, Any).GetValue(o);
+
+	/// <summary>The board the running endless game shows now, from GameMain's own list.</summary>
+	public static MAPDATA Board()
+	{
+		var gm = Object.FindObjectOfType(typeof(GameMain));
+		var list = (List<int>)Field(gm, "EndlessMapIndexList");
+		return ((List<MAPDATA>)Field(gm, "MapDataEndless"))[list[(int)Field(gm, "endlessMapIndexCount")]];
+	}
+
+	/// <summary>Slides for the current board, through the chip that carries an animal when there is one.</summary>
+	public static string Solve(bool throughAnimal)
+	{
+		var m = Board();
+		int chip = -1;
+		var animal = Object.FindObjectsOfType(typeof(Animal)).Cast<Animal>().FirstOrDefault();
+		if (throughAnimal && animal != null)
+		{
+			var c = animal.transform.parent.GetComponent<Chip>();
+			chip = m.mapDataShuffle[c.y * m.mapSize + c.x];
+		}
+		return Solver.Commands(m, Solver.Moves(m, chip));
+	}
 }
