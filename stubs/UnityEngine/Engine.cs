@@ -58,7 +58,6 @@ namespace UnityEngine
 		public static void Frame()
 		{
 			Time.unscaledDeltaTime = FrameTime;
-			Time.unscaledTime += FrameTime;
 			RunStarts();
 			fixedAcc += FrameTime * Time.timeScale;
 			while (fixedAcc >= Time.fixedDeltaTime - 1e-6f)
@@ -322,11 +321,6 @@ namespace UnityEngine
 			Step(s);
 			if (!s.handle.done) coroutines.Add(s);
 			return s.handle;
-		}
-
-		internal static void StopCoroutines(MonoBehaviour owner)
-		{
-			foreach (var s in coroutines.Where(x => x.owner == (Object)owner)) s.handle.done = true;
 		}
 
 		static void Step(CoroutineState s)

@@ -15,7 +15,6 @@ namespace UnityEngine
 		public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
 		public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
 		public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-		public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
 		public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
 		public static Vector3 operator *(float d, Vector3 a) => a * d;
 		public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
@@ -43,7 +42,6 @@ namespace UnityEngine
 	{
 		public float x, y;
 		public Vector2(float x, float y) { this.x = x; this.y = y; }
-		public static Vector2 zero => new Vector2(0, 0);
 		public override string ToString() => $"({x:F2}, {y:F2})";
 	}
 
@@ -52,7 +50,6 @@ namespace UnityEngine
 	{
 		public float r, g, b, a;
 		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-		public Color(float r, float g, float b) : this(r, g, b, 1f) { }
 		public static Color white => new Color(1, 1, 1, 1);
 	}
 
@@ -62,7 +59,6 @@ namespace UnityEngine
 		public float x, y, width, height;
 		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
 		public float xMax => x + width;
-		public float yMax => y + height;
 	}
 
 	public static class Mathf
@@ -70,11 +66,7 @@ namespace UnityEngine
 		public const float PI = (float)Math.PI;
 		public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
 		public static float Cos(float f) => (float)Math.Cos(f);
-		public static float Sin(float f) => (float)Math.Sin(f);
-		public static float Abs(float f) => Math.Abs(f);
 		public static float Clamp01(float f) => f < 0f ? 0f : (f > 1f ? 1f : f);
-		public static float Min(float a, float b) => Math.Min(a, b);
-		public static float Max(float a, float b) => Math.Max(a, b);
 	}
 
 	public static class Random
@@ -83,6 +75,5 @@ namespace UnityEngine
 		public static void InitState(int seed) { rnd = new System.Random(seed); }
 		/// <summary>In [0, 1], as Unity's.</summary>
 		public static float value => (float)rnd.NextDouble();
-		public static int Range(int min, int max) => rnd.Next(min, max);
 	}
 }

@@ -68,7 +68,6 @@ namespace UnityEngine
 		public override string name { get => objName; set => objName = value; }
 		public string tag { get; set; } = "Untagged";
 		public Transform transform => (Transform)components[0];
-		public GameObject gameObject => this;
 		public bool activeSelf => activeSelfValue;
 		public bool activeInHierarchy => !destroyed && activeSelfValue && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
@@ -134,7 +133,6 @@ namespace UnityEngine
 	{
 		[SerializeField] bool m_Enabled = true;
 		public bool enabled { get => m_Enabled; set => m_Enabled = value; }
-		public bool isActiveAndEnabled => m_Enabled && go.activeInHierarchy;
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -146,7 +144,6 @@ namespace UnityEngine
 			object[] args = m.GetParameters().Length == 0 ? null : new[] { value };
 			return StartCoroutine((IEnumerator)m.Invoke(this, args));
 		}
-		public void StopAllCoroutines() => Engine.StopCoroutines(this);
 	}
 
 	/// <summary>Position and scale only (the game never rotates); world position goes through the
@@ -192,7 +189,6 @@ namespace UnityEngine
 			}
 		}
 		public int childCount => children.Count;
-		public Transform GetChild(int i) => children[i];
 		public Transform Find(string n) => children.FirstOrDefault(c => c.name == n);
 		/// <summary>Iterates over a copy, so a loop may reparent or destroy children.</summary>
 		public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();

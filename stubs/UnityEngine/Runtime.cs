@@ -14,12 +14,11 @@ namespace UnityEngine
 		public static float deltaTime { get; internal set; }
 		public static float unscaledDeltaTime { get; internal set; }
 		public static float time { get; internal set; }
-		public static float unscaledTime { get; internal set; }
 		public static float fixedDeltaTime = 0.02f;
 		public static int frameCount { get; internal set; }
 		internal static void ResetClock()
 		{
-			timeScale = 1f; deltaTime = 0f; unscaledDeltaTime = 0f; time = 0f; unscaledTime = 0f; frameCount = 0;
+			timeScale = 1f; deltaTime = 0f; unscaledDeltaTime = 0f; time = 0f; frameCount = 0;
 		}
 	}
 
@@ -90,20 +89,18 @@ namespace UnityEngine
 
 	public class Renderer : Component
 	{
-		public bool enabled = true;
 		public string sortingLayerName = "Default";
 	}
 
 	public class SpriteRenderer : Renderer
 	{
 		public Sprite sprite;
-		public Color color = Color.white;
 	}
 
 	/// <summary>Stores its parameters; there is no animation.</summary>
 	public class Animator : Behaviour
 	{
-		public readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+		readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 		public void SetBool(string n, bool v) => parameters[n] = v;
 		public void SetInteger(string n, int v) => parameters[n] = v;
 	}
