@@ -60,3 +60,12 @@ public static class Seed
 		System.IO.File.WriteAllText(Play.Prefs, "{\"play\":\"save\",\"normal state0\":1" + extra + "}");
 	}
 }
+
+/// <summary>Reads, writes and calls the game's private members, for the rule tests.</summary>
+public static class Private
+{
+	const System.Reflection.BindingFlags Any = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+	public static object Get(object o, string f) => o.GetType().GetField(f, Any).GetValue(o);
+	public static void Set(object o, string f, object v) => o.GetType().GetField(f, Any).SetValue(o, v);
+	public static object Call(object o, string m, params object[] a) => o.GetType().GetMethod(m, Any).Invoke(o, a);
+}

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text;
 using UnityEngine;
 
@@ -95,15 +94,12 @@ public static class Solver
 
 public static class Endless
 {
-	const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic;
-	static object Field(object o, string f) => o.GetType().GetField(f, Any).GetValue(o);
-
 	/// <summary>The board the running endless game shows now, from GameMain's own list.</summary>
 	public static MAPDATA Board()
 	{
 		var gm = Object.FindObjectOfType(typeof(GameMain));
-		var list = (List<int>)Field(gm, "EndlessMapIndexList");
-		return ((List<MAPDATA>)Field(gm, "MapDataEndless"))[list[(int)Field(gm, "endlessMapIndexCount")]];
+		var list = (List<int>)Private.Get(gm, "EndlessMapIndexList");
+		return ((List<MAPDATA>)Private.Get(gm, "MapDataEndless"))[list[(int)Private.Get(gm, "endlessMapIndexCount")]];
 	}
 
 	/// <summary>Slides for the current board, through the chip that carries an animal when there is one.</summary>

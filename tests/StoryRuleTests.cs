@@ -1,14 +1,9 @@
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 public class StoryRuleTests
 {
-	const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-	static void Set(object o, string f, object v) => o.GetType().GetField(f, Any).SetValue(o, v);
-	static object Call(object o, string m, params object[] a) => o.GetType().GetMethod(m, Any).Invoke(o, a);
-
 	public StoryRuleTests() => Play.FreshSave();
 
 	static GameMain Booted()
@@ -20,11 +15,11 @@ public class StoryRuleTests
 
 	static RESULTNORMALDATA Result(GameMain gm, int stageNo, int moves, float time, int score)
 	{
-		Set(gm, "stageNo", stageNo);
-		Set(gm, "stageMoveCount", moves);
-		Set(gm, "timeNow", time);
-		Set(gm, "score_data", score);
-		return (RESULTNORMALDATA)Call(gm, "ResultNormalCalc");
+		Private.Set(gm, "stageNo", stageNo);
+		Private.Set(gm, "stageMoveCount", moves);
+		Private.Set(gm, "timeNow", time);
+		Private.Set(gm, "score_data", score);
+		return (RESULTNORMALDATA)Private.Call(gm, "ResultNormalCalc");
 	}
 
 	[Fact]
@@ -46,13 +41,13 @@ public class StoryRuleTests
 	public void ClearingOpensTheNextStageAndTheLastStageOpensNone()
 	{
 		var gm = Booted();
-		Set(gm, "stageNo", 0);
-		Call(gm, "ScoreNormalClearSet");
+		Private.Set(gm, "stageNo", 0);
+		Private.Call(gm, "ScoreNormalClearSet");
 		Assert.Equal(SCORENORMALSTATUS.CLEAR, gm.ScoreNormalGet()[0].status);
 		Assert.Equal(SCORENORMALSTATUS.OPEN, gm.ScoreNormalGet()[1].status);
 		Assert.Equal(SCORENORMALSTATUS.CLOSE, gm.ScoreNormalGet()[2].status);
-		Set(gm, "stageNo", 35);
-		Call(gm, "ScoreNormalClearSet");
+		Private.Set(gm, "stageNo", 35);
+		Private.Call(gm, "ScoreNormalClearSet");
 		Assert.Equal(SCORENORMALSTATUS.CLEAR, gm.ScoreNormalGet()[35].status);
 	}
 

@@ -103,8 +103,6 @@ namespace UnityEngine
 			foreach (var t in go.transform.children) RegisterTree(t.gameObject);
 		}
 
-		internal static void Reparented(GameObject go) { }
-
 		internal static void Keep(Object obj)
 		{
 			var go = obj as GameObject ?? (obj as Component)?.gameObject;

@@ -166,7 +166,6 @@ namespace UnityEngine
 			parentT?.children.Remove(this);
 			parentT = p;
 			p?.children.Add(this);
-			Engine.Reparented(go);
 			if (worldPositionStays)
 			{
 				Vector3 ps = p == null ? Vector3.one : p.lossyScale;
