@@ -73,7 +73,7 @@ namespace UnityEngine
 	{
 		static System.Random rnd = new System.Random();
 		public static void InitState(int seed) { rnd = new System.Random(seed); }
-		/// <summary>In [0, 1], as Unity's.</summary>
+		/// <summary>In [0, 1); Unity's may also return 1.</summary>
 		public static float value => (float)rnd.NextDouble();
 	}
 }
