@@ -25,7 +25,6 @@ namespace UnityEngine
 		static string pendingScene;
 		static AsyncOperation pendingOp;
 		static float fixedAcc;
-		static int orderCounter;
 
 		public static string SceneName { get; private set; }
 
@@ -84,7 +83,6 @@ namespace UnityEngine
 
 		internal static void Register(GameObject go)
 		{
-			go.order = ++orderCounter;
 			objects.Add(go);
 			foreach (var c in go.components) RegisterComponent(c);
 		}
@@ -92,7 +90,6 @@ namespace UnityEngine
 		internal static void RegisterComponent(Component c)
 		{
 			if (c.go.isAsset) return;
-			c.order = ++orderCounter;
 			if (c is MonoBehaviour m) behaviours.Add(m);
 		}
 

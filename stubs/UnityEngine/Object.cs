@@ -47,7 +47,6 @@ namespace UnityEngine
 		internal readonly List<Component> components = new List<Component>();
 		internal bool activeSelfValue = true;
 		internal bool isAsset;
-		internal int order;
 		string objName;
 
 		public GameObject() : this("New Game Object") { }
@@ -117,7 +116,6 @@ namespace UnityEngine
 	{
 		internal GameObject go;
 		internal bool awoken, started;
-		internal int order;
 		public GameObject gameObject => go;
 		public Transform transform => go.transform;
 		public override string name { get => go.name; set => go.name = value; }
