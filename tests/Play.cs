@@ -7,7 +7,7 @@ using UnityEngine;
 /// its own PlayerPrefs file.</summary>
 public static class Play
 {
-	public static readonly string Prefs = Path.Combine(Path.GetTempPath(), "usamap-test-prefs.json");
+	public static readonly string Prefs = Path.Combine(Path.GetTempPath(), "game-test-prefs.json");
 	public const string ToMenu = "wait 330\nclick eventClick\nwait 120\n";
 
 	public static void FreshSave()

@@ -45,12 +45,12 @@ namespace UnityEngine
 			string.IsNullOrWhiteSpace(json) ? default : JsonConvert.DeserializeObject<T>(json, settings);
 	}
 
-	/// <summary>Kept in the file named by PLAYERPREFS_FILE, else ~/.config/usamap/playerprefs.json;
+	/// <summary>Kept in the file named by PLAYERPREFS_FILE, else ~/.config/game/playerprefs.json;
 	/// written at the end of each frame that changed it.</summary>
 	public static class PlayerPrefs
 	{
 		public static string FilePath = Environment.GetEnvironmentVariable("PLAYERPREFS_FILE")
-			?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".config", "usamap", "playerprefs.json");
+			?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".config", "game", "playerprefs.json");
 		static Dictionary<string, object> data = new Dictionary<string, object>();
 		static bool dirty;
 
