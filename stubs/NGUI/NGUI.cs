@@ -105,11 +105,9 @@ public class TweenAlpha : UITweener
 {
 	public float from = 1f;
 	public float to = 1f;
-	public float value;
 	protected override void Sample(float f)
 	{
-		value = from + (to - from) * f;
 		var w = GetComponent<UIWidget>();
-		if (w != null) w.alpha = value;
+		if (w != null) w.alpha = from + (to - from) * f;
 	}
 }

@@ -25,10 +25,8 @@ namespace UnityEngine
 			return ReferenceEquals(a, b);
 		}
 		public static bool operator !=(Object a, Object b) => !(a == b);
-		public static implicit operator bool(Object o) => !IsNull(o);
 		public override bool Equals(object o) => o is Object u ? this == u : (o == null && IsNull(this));
 		public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
-		public override string ToString() => name;
 
 		/// <summary>Destroyed at the end of the frame, as in Unity.</summary>
 		public static void Destroy(Object obj) { if (!IsNull(obj)) Engine.QueueDestroy(obj); }
@@ -119,12 +117,8 @@ namespace UnityEngine
 		public GameObject gameObject => go;
 		public Transform transform => go.transform;
 		public override string name { get => go.name; set => go.name = value; }
-		public string tag { get => go.tag; set => go.tag = value; }
 		public T GetComponent<T>() => go.GetComponent<T>();
-		public Component GetComponent(Type t) => go.GetComponent(t);
-		public Component GetComponent(string typeName) => go.GetComponent(typeName);
 		public bool CompareTag(string t) => go.CompareTag(t);
-		public void SendMessage(string method, object value = null) => go.SendMessage(method, value);
 	}
 
 	public class Behaviour : Component

@@ -68,8 +68,8 @@ namespace UnityEngine
 		public AudioClip(string name) { this.name = name; }
 	}
 
-	/// <summary>Loads src/Resources/PATH.prefab (a GameObject asset), PATH.json or PATH.txt (a
-	/// TextAsset) and PATH.wav (an AudioClip placeholder); null for a name the project lacks.</summary>
+	/// <summary>Loads src/Resources/PATH.prefab (a GameObject asset), PATH.json (a TextAsset)
+	/// and PATH.wav (an AudioClip placeholder); null for a name the project lacks.</summary>
 	public static class Resources
 	{
 		static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
@@ -80,7 +80,6 @@ namespace UnityEngine
 			string b = Path.Combine(Engine.DataPath, "Resources", path);
 			if (File.Exists(b + ".prefab")) o = SceneFile.LoadPrefab(b + ".prefab");
 			else if (File.Exists(b + ".json")) o = new TextAsset(Path.GetFileName(path), File.ReadAllText(b + ".json"));
-			else if (File.Exists(b + ".txt")) o = new TextAsset(Path.GetFileName(path), File.ReadAllText(b + ".txt"));
 			else if (File.Exists(b + ".wav")) o = new AudioClip(Path.GetFileName(path));
 			else return null;
 			return cache[path] = o;
