@@ -65,7 +65,7 @@ public class EndlessJobTests
 	}
 
 	[Fact]
-	public void AnAnimalCaughtInStoryModeAppearsAndAddsItsSeconds()
+	public void AnAnimalAppearsInEndlessModeAndCatchingItAddsItsSeconds()
 	{
 		Seed.Save(",\"flagData\":\"{\\\"data\\\":[1022]}\"");
 		UnityEngine.Random.InitState(9);

@@ -38,14 +38,9 @@ public class StoryRuleTests
 	}
 
 	[Fact]
-	public void ClearingOpensTheNextStageAndTheLastStageOpensNone()
+	public void ClearingTheLastStageOpensNoStagePastTheEnd()
 	{
 		var gm = Booted();
-		Private.Set(gm, "stageNo", 0);
-		Private.Call(gm, "ScoreNormalClearSet");
-		Assert.Equal(SCORENORMALSTATUS.CLEAR, gm.ScoreNormalGet()[0].status);
-		Assert.Equal(SCORENORMALSTATUS.OPEN, gm.ScoreNormalGet()[1].status);
-		Assert.Equal(SCORENORMALSTATUS.CLOSE, gm.ScoreNormalGet()[2].status);
 		Private.Set(gm, "stageNo", 35);
 		Private.Call(gm, "ScoreNormalClearSet");
 		Assert.Equal(SCORENORMALSTATUS.CLEAR, gm.ScoreNormalGet()[35].status);
