@@ -57,7 +57,6 @@ namespace UnityEngine
 		public static void Frame()
 		{
 			Time.unscaledDeltaTime = FrameTime;
-			RunStarts();
 			fixedAcc += FrameTime * Time.timeScale;
 			while (fixedAcc >= Time.fixedDeltaTime - 1e-6f)
 			{
@@ -273,7 +272,6 @@ namespace UnityEngine
 					Serial.CopyFields(sc, (Component)pair.Value, map);
 			copy.name = src.name + "(Clone)";
 			copy.transform.localPosition = src.transform.position;
-			copy.transform.localScale = src.transform.localScale;
 			RegisterTree(copy);
 			if (copy.activeSelf) Activate(copy);
 			return copy;
