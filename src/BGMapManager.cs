@@ -196,10 +196,9 @@ public class BGMapManager : MonoBehaviour {
 		EVENTDATA	start = (EVENTDATA)mapData.evStart;
 		EVENTDATA	goal  = (EVENTDATA)mapData.evGoal;
 		int size = 6;
-		// Restores the old start and goal cells to FLOWER, which assumes they were edge
-		// flower-column cells of mapM rather than grass.
-		sprTbl[lastSY * size + lastSX].sprite = spr[(int)SPR.FLOWER];
-		sprTbl[lastGY * size + lastGX].sprite = spr[(int)SPR.FLOWER];
+		// Restores the old start and goal cells to their own mapM sprites.
+		sprTbl[lastSY * size + lastSX].sprite = spr[(int)mapM[lastSY,lastSX]];
+		sprTbl[lastGY * size + lastGX].sprite = spr[(int)mapM[lastGY,lastGX]];
 		lastSX = 0;
 		lastSY = start.y+2;
 		lastGX = 5;

@@ -15,6 +15,9 @@ public class EndlessJobTests
 
 	static int Score(string look) => int.Parse(Regex.Match(look, "score \"([0-9,]*)\"").Groups[1].Value.Replace(",", "") + "0") / 10;
 
+	static int Flowers(string look) => Regex.Matches(look.Substring(look.IndexOf("bgRoot")), @"\[bg_flower\]( x(\d))?")
+		.Sum(m => m.Groups[2].Success ? int.Parse(m.Groups[2].Value) : 1);
+
 	[Fact]
 	public void EndlessBoardLeadsToTheNextLevelScoredByLevel()
 	{
@@ -30,6 +33,7 @@ public class EndlessJobTests
 		Assert.Equal(Score(looks[clear]) + 10000, Score(looks[next]));
 		int walked = looks.Skip(next).Select(Score).First(s => s > Score(looks[next]));
 		Assert.Equal(0, (walked - Score(looks[next])) % 200);
+		Assert.Equal(6, Flowers(looks.Last()));
 		var menu = Play.Looks(Play.More("click pUIGame/eventButton\nwait 100\nlook\n"))[0];
 		Assert.Contains("scene SceneMenu", menu);
 	}
