@@ -220,13 +220,12 @@ public class SoundPlayer : Singleton<SoundPlayer>
 	}
 	IEnumerator bgmfadeout_co(){
 		while (bgmFadeCnt > 0) {
-			// The counter is decremented before the division, so on the last step the volume is
-			// divided by zero.
-			bgmFadeCnt--;
+			// Takes an equal share of what is left each frame, so the last step reaches zero.
 			pBGM.volume -= (pBGM.volume/bgmFadeCnt);
-			pBGM.Stop ();
+			bgmFadeCnt--;
 			yield return null;
 		}
+		pBGM.Stop ();
 		yield return null;
 		// It waits one more frame before destroying the track and calling the callback once.
 		BGMEnd ();

@@ -21,7 +21,9 @@ public class EndlessJobTests
 	[Fact]
 	public void EndlessBoardLeadsToTheNextLevelScoredByLevel()
 	{
-		var first = Play.Looks(Play.Run(Start))[0];
+		var start = Play.Looks(Play.Run(Play.ToMenu + "click eventLevel2\nwait 3\nlook\nwait 56\nlook\n"));
+		Assert.Contains("bgm bgmMenu volume 0.5", start[0]);
+		var first = start[1];
 		Assert.Contains("scene SceneGame", first);
 		Assert.Contains("strLevel \"LEVEL\"", first);
 		Assert.Contains("strStageNum \"1\"", first);
