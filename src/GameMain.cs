@@ -129,7 +129,7 @@ public class GameMain : Singleton<GameMain> {
 
 		for (int i = 0; i < animal_max; i++) {
 			// Draws a value and removes it, so each number appears exactly once.
-			int n = list [(int)(list.Count * UnityEngine.Random.value)];
+			int n = list [UnityEngine.Random.Range (0, list.Count)];
 			list.Remove (n);
 			AnimalEndlessTable [i] = n;
 		}
@@ -309,8 +309,7 @@ public class GameMain : Singleton<GameMain> {
 		int x;
 
 		if (happy) {
-			// Random.value can return exactly 1.0, and then this index would equal list.Count.
-			no = list [(int)(list.Count * UnityEngine.Random.value)];
+			no = list [UnityEngine.Random.Range (0, list.Count)];
 			y = no / md.mapSize;
 			x = no - y * md.mapSize;
 
@@ -325,7 +324,7 @@ public class GameMain : Singleton<GameMain> {
 		animalEndlessCount++;
 
 		if (list.Count > 0) {
-			no = list [(int)(list.Count * UnityEngine.Random.value)];
+			no = list [UnityEngine.Random.Range (0, list.Count)];
 			y = no / md.mapSize;
 			x = no - y * md.mapSize;
 
@@ -1055,10 +1054,10 @@ public class GameMain : Singleton<GameMain> {
 
 		for (int i = 0; i < 5; i++) {
 
-			count = listCount[ (int)(listCount.Count * UnityEngine.Random.value) ];
+			count = listCount[ UnityEngine.Random.Range (0, listCount.Count) ];
 			listCount.Remove (count);
 
-			no = listNo[ (int)(listNo.Count * UnityEngine.Random.value) ];
+			no = listNo[ UnityEngine.Random.Range (0, listNo.Count) ];
 			listNo.Remove (no);
 
 			EndlessMapIndexList.Add (no);
@@ -1089,10 +1088,10 @@ public class GameMain : Singleton<GameMain> {
 		int count, no;
 		for (int i = 0; i < 16; i++) {
 
-			count = listCount[ (int)(listCount.Count * UnityEngine.Random.value) ];
+			count = listCount[ UnityEngine.Random.Range (0, listCount.Count) ];
 			listCount.Remove (count);
 
-			no = listNo[ (int)(listNo.Count * UnityEngine.Random.value) ];
+			no = listNo[ UnityEngine.Random.Range (0, listNo.Count) ];
 			listNo.Remove (no);
 
 			EndlessMapIndexList.Add (no);
@@ -1122,10 +1121,10 @@ public class GameMain : Singleton<GameMain> {
 		int count, no;
 		for (int i = 0; i < 8; i++) {
 
-			count = listCount[ (int)(listCount.Count * UnityEngine.Random.value) ];
+			count = listCount[ UnityEngine.Random.Range (0, listCount.Count) ];
 			listCount.Remove (count);
 
-			no = listNo[ (int)(listNo.Count * UnityEngine.Random.value) ];
+			no = listNo[ UnityEngine.Random.Range (0, listNo.Count) ];
 			listNo.Remove (no);
 
 			EndlessMapIndexList.Add (no);

@@ -83,4 +83,21 @@ public class EndlessJobTests
 		int after = int.Parse(Regex.Match(looks[at], "strTime \"([0-9]+)\"").Groups[1].Value);
 		Assert.InRange(after - before, 29, 30);
 	}
+
+	class Top : System.Random { protected override double Sample() => 1 - 1e-9; }
+
+	[Fact]
+	public void EndlessStartsWhenEveryRandomDrawIsTheTop()
+	{
+		Seed.Save(",\"flagData\":\"{\\\"data\\\":[1022]}\"");
+		typeof(UnityEngine.Random).GetField("rnd", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, new Top());
+		try
+		{
+			var look = Play.Looks(Play.Run(Start))[0];
+			Assert.Contains("pAnimal", look);
+			Assert.Contains("pItem", look);
+			Assert.Empty(UnityEngine.Engine.Errors);
+		}
+		finally { UnityEngine.Random.InitState(7); }
+	}
 }

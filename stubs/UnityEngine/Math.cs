@@ -73,5 +73,7 @@ namespace UnityEngine
 		public static void InitState(int seed) { rnd = new System.Random(seed); }
 		/// <summary>In [0, 1); Unity's may also return 1.</summary>
 		public static float value => (float)rnd.NextDouble();
+		/// <summary>An int in [min, max): the top is never returned.</summary>
+		public static int Range(int min, int max) => rnd.Next(min, max);
 	}
 }
