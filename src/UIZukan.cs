@@ -156,11 +156,13 @@ public class UIZukan : MonoBehaviour
 		uiZukanAnimalWind.OnDrag (delta);
 	}
 	//ズームウィンドの制御
-	public void ZoomWindowInit(int pageNo,System.Action del){
+	public bool ZoomWindowInit(int pageNo,System.Action del){
 		if (mode == MODE.ANIMALWIND) {
 			mode = MODE.ZOOMWIND;
 			OyaMenu.ZukanZoomWind(pageNo,del);
+			return true;
 		}
+		return false;
 	}
 	public void ZoomWindowEnd(){
 		if (mode == MODE.ZOOMWIND) {

@@ -350,7 +350,11 @@ public class UIZukanAnimalWindow : MonoBehaviour {
 		}
 		
 		wtMode = WINDTWEENMODE.STOP;
-		uiZukan.ZoomWindowInit( pageNo, returnZukandel );
+		// The picture book refuses the zoom while it is still switching windows.
+		if( !uiZukan.ZoomWindowInit( pageNo, returnZukandel ) )
+		{
+			wtMode = WINDTWEENMODE.IDLE;
+		}
 	}
 	
 	/******************************************************/

@@ -53,7 +53,7 @@ public class MenuJobTests
 	[Fact]
 	public void PictureBookListsAnimalsPagesAndZooms()
 	{
-		var looks = Play.Looks(Play.Run(Play.ToMenu + "click eventButton0\nwait 60\nlook\nclick eventAnimal0\nwait 60\nlook\n" +
+		var looks = Play.Looks(Play.Run(Play.ToMenu + "click eventButton0\nwait 60\nlook\nclick eventAnimal0\nclick eventAnimalBtn\nwait 60\nlook\n" +
 			"click eventAnimalBtn\nwait 40\nlook\nclick gpZukanZoomWind\nwait 40\ndrag drag -80 0\nwait 60\nlook\n" +
 			"click eventAnimal8\nclick eventLeft\nwait 60\nlook\nclick eventReturn\nwait 40\nclick eventReturn\nwait 40\nlook\n"));
 		Assert.Contains("labelPar \"0%\"", looks[0]);
