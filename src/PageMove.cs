@@ -46,9 +46,11 @@ public class PageMove : MonoBehaviour {
 				transform.position = trg;
 				mode = MODE.IDLE;
 				if (del != null) {
-					del ();
-					// The callback is cleared after firing so it runs only once per Move.
+					// The callback is cleared before firing so it runs only once per Move, and a
+					// Move it starts keeps its own callback.
+					delegateStd d = del;
 					del = null;
+					d ();
 				}
 			}
 			break;
