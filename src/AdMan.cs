@@ -212,7 +212,7 @@ public class AdMan: Singleton<AdMan>
 		}else{
 			n = (float)Screen.height / height;
 		}
-		return (int)((float)org * n);
+		return (int)(org * n);
 	}
 
 	#endregion

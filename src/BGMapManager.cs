@@ -137,8 +137,8 @@ public class BGMapManager : MonoBehaviour {
 		float	PosX = 0;
 		float	PosY = 0;
 		float	pZ;
-		EVENTDATA	start = (EVENTDATA)mapData.evStart;
-		EVENTDATA	goal  = (EVENTDATA)mapData.evGoal;
+		EVENTDATA	start = mapData.evStart;
+		EVENTDATA	goal  = mapData.evGoal;
 		int sX = 0;
 		int sY = start.y+2;
 		int gX = 5;
@@ -176,7 +176,7 @@ public class BGMapManager : MonoBehaviour {
 	{
 		//生成
 		GameObject pObj;
-		pObj = (GameObject)Object.Instantiate(gpMap);
+		pObj = Object.Instantiate(gpMap);
 		pObj.transform.parent = childRoot;
 		pObj.transform.localScale = Vector3.one;
 		pObj.transform.localPosition = new Vector3(x,y,z+zp);
@@ -193,8 +193,8 @@ public class BGMapManager : MonoBehaviour {
 
 	public void	GoalPut4(MAPDATA	mapData)
 	{
-		EVENTDATA	start = (EVENTDATA)mapData.evStart;
-		EVENTDATA	goal  = (EVENTDATA)mapData.evGoal;
+		EVENTDATA	start = mapData.evStart;
+		EVENTDATA	goal  = mapData.evGoal;
 		int size = 6;
 		// Restores the old start and goal cells to their own mapM sprites.
 		sprTbl[lastSY * size + lastSX].sprite = spr[(int)mapM[lastSY,lastSX]];
@@ -210,7 +210,7 @@ public class BGMapManager : MonoBehaviour {
 	public void	WakuPut(Transform oya, int n)
 	{
 		GameObject pObj;
-		pObj = (GameObject)Object.Instantiate(gpMap);
+		pObj = Object.Instantiate(gpMap);
 		// Scales the frame to n chips of 96px plus a 4px border over a 16px sprite; n=4 gives
 		// 24.25.
 		float s = (96f*n+4f)/16f;

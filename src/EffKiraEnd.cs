@@ -10,10 +10,10 @@ public class EffKiraEnd : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		lifeTime = 0.8f * (3f + (float)(5f*Random.value));
+		lifeTime = 0.8f * (3f + 5f*Random.value);
 		// Fall speed of 0.305 to 1.305 units per frame; it is not scaled by deltaTime, so it
 		// depends on the frame rate.
-		fallspd = 0.005f + (0.3f + (float)(Random.value));
+		fallspd = 0.005f + (0.3f + Random.value);
 	}
 	
 	// Update is called once per frame

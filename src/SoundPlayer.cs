@@ -150,7 +150,7 @@ public class SoundPlayer : Singleton<SoundPlayer>
 	/// </summary>
 	public void BGMPlay(string name)
 	{
-		GameObject so = GameObject.Instantiate( Resources.Load("snd/"+name) as GameObject) as GameObject;
+		GameObject so = GameObject.Instantiate( Resources.Load("snd/"+name) as GameObject);
 		so.transform.parent = this.transform;
 		pBGM = so.GetComponent<AudioSource> ();
 		pBGM.volume = volume_current_bgm;

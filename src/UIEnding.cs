@@ -113,7 +113,7 @@ public class UIEnding : MonoBehaviour {
 			// more spawn.
 			hanabiWait = 0.7f;
 			if (hanabiCnt < 6) {
-				GameObject obj = Instantiate (gpHanabi) as GameObject;
+				GameObject obj = Instantiate (gpHanabi);
 				obj.transform.parent = pos [hanabiCnt++];
 				obj.transform.localPosition = Vector3.zero;
 				obj.transform.localScale = Vector3.one;
@@ -146,7 +146,7 @@ public class UIEnding : MonoBehaviour {
 	}
 
 	void _kira(){
-		GameObject obj = Instantiate(gpEffKira) as GameObject;
+		GameObject obj = Instantiate(gpEffKira);
 		obj.transform.parent = transform;
 
 		// Random local position within x -240 to 240 and y -250 to 250.

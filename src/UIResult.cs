@@ -21,7 +21,7 @@ public class UIResult : MonoBehaviour
 		END,
 		SHARE
 	}
-	private UIResult.MODE mode;
+	private MODE mode;
 	//マネージャーが現在のスコア欄の値をノートしておき、このクラスがオープン後に呼び出されて、初期化ファンクションが呼び出されてスコア記録（スコア、ステージ、ステージボーナス）を表示する。
 	private delegateStd del;			//Returnボタン処理呼び出し
 	private delegateStd retrydel;		//リトライボタン処理呼び出し

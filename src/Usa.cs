@@ -81,7 +81,7 @@ public class Usa : MonoBehaviour {
 			}
 			break;
 		case MODE.TOPIT:
-			step = (speed) * Time.deltaTime;
+			step = speed * Time.deltaTime;
 			transform.position = Vector3.MoveTowards(transform.position, trg, step);
 			{
 				float d = Vector3.Distance( transform.position, trg );
