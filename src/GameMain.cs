@@ -246,7 +246,7 @@ public class GameMain : Singleton<GameMain> {
 		"bgmEnding",
 	};
 
-	RANKINGDATA[] rankingData = new RANKINGDATA[10];
+	RANKINGDATA[] rankingData = new RANKINGDATA[(int)SCORE.MAX];
 	int score_max = 999999999;
 	SCORENORMAL[] scoreNormal = new SCORENORMAL[stageMax_Normal];
 
@@ -1746,7 +1746,7 @@ public class GameMain : Singleton<GameMain> {
 
 
 
-	int[] localmode = new int[5];//モード保存エリア
+	int[] localmode = new int[(int)MODE.MAX];//モード保存エリア
 
 
 	MODE GameMode;
@@ -1776,10 +1776,10 @@ public class GameMain : Singleton<GameMain> {
 
 
 
-	MODE[] gameModeStack = new MODE[5];
-	int[] glModeStack = new int[5];
+	MODE[] gameModeStack = new MODE[(int)MODE.MAX];
+	int[] glModeStack = new int[(int)MODE.MAX];
 
-	delegateStd[] popEndDelegata = new delegateStd[5];
+	delegateStd[] popEndDelegata = new delegateStd[(int)MODE.MAX];
 
 	void GameModeSetPush( MODE mode,delegateStd del = null){
 
@@ -1887,7 +1887,7 @@ public class GameMain : Singleton<GameMain> {
 	public void DataSave(){
 		PlayerPrefs.SetString ("play", "save");
 
-		for (int i = 0; i < 10; i++) {
+		for (int i = 0; i < (int)SCORE.MAX; i++) {
 			PlayerPrefs.SetInt ("ranks" + i, rankingData [i].score);
 			PlayerPrefs.SetInt ("rankl" + i, rankingData [i].level);
 		}
@@ -1903,7 +1903,7 @@ public class GameMain : Singleton<GameMain> {
 		// The "play" key marks that save data exists. Without it, everything starts from its
 		// default values.
 		if (PlayerPrefs.GetString ("play") == "save") {
-			for (int i = 0; i < 10; i++) {
+			for (int i = 0; i < (int)SCORE.MAX; i++) {
 				rankingData [i].score = PlayerPrefs.GetInt ("ranks" + i);
 				rankingData [i].level = PlayerPrefs.GetInt ("rankl" + i);
 			}
@@ -2028,7 +2028,7 @@ public class GameMain : Singleton<GameMain> {
 	/// of 10 or more as not ranked.
 	/// </summary>
 	int ScoreRank(int score){
-		for (int i = 0; i < 10; i++) {
+		for (int i = 0; i < (int)SCORE.MAX; i++) {
 			if (rankingData [i].score <= score) {
 				return i;
 			}
@@ -2042,9 +2042,9 @@ public class GameMain : Singleton<GameMain> {
 
 		// Takes a copy before the overwrite, because the shift loop reads the old entries after
 		// slot rank has been replaced.
-		if (rank < 10) {
-			RANKINGDATA[] tmp = new RANKINGDATA[10];
-			for (int i = 0; i < 10; i++) {
+		if (rank < (int)SCORE.MAX) {
+			RANKINGDATA[] tmp = new RANKINGDATA[(int)SCORE.MAX];
+			for (int i = 0; i < (int)SCORE.MAX; i++) {
 				tmp [i] = rankingData [i];
 			}
 
@@ -2054,7 +2054,7 @@ public class GameMain : Singleton<GameMain> {
 			// Shifts the entries from rank down by one slot using the copy taken before the
 			// overwrite; the last entry falls off. Example: a score placed at rank 2 moves the old
 			// ranks 2..8 to 3..9, and the old rank 9 is lost.
-			for (int i = rank + 1; i < 10; i++) {
+			for (int i = rank + 1; i < (int)SCORE.MAX; i++) {
 				rankingData [i] = tmp [i - 1];
 			}
 		} else {
@@ -2656,8 +2656,8 @@ public class GameMain : Singleton<GameMain> {
 			SelectStagePageSet (stageNo / 12);
 			// Clearing the last stage (index 35) goes to the ending instead of loading another
 			// map. stageNo stays at 35 so that the stage-select page remains valid.
-			if (stageNo >= 36) {
-				stageNo = 35;
+			if (stageNo >= stageMax_Normal) {
+				stageNo = stageMax_Normal - 1;
 				SelectStagePageSet (stageNo / 12);
 				GLModeSet ((int)MODEGAMENORMAL.ENDINGINIT);
 			} else {

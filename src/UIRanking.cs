@@ -60,7 +60,7 @@ public class UIRanking : MonoBehaviour
 	public void RankSet()
 	{
 		RANKINGDATA[] rank = Singleton<GameMain>.Instance.RankingGet();
-		for(int i =0;i < 10;i++)
+		for(int i =0;i < (int)SCORE.MAX;i++)
 		{
 			line[i].RankSet(rank[i]);
 		}

@@ -152,9 +152,9 @@ public class UIStageSel : MonoBehaviour
 		// only near-horizontal drags. A rightward drag shows the previous page and a leftward drag
 		// shows the next.
 		float dir = Mathf.Atan2(delta.x,delta.y);
-		if( dir > 1.1780972f && dir < 1.9634955f){
+		if( dir > Mathf.PI * 0.375f && dir < Mathf.PI * 0.625f){
 			eventArrowL();
-		}else if( dir < -1.1780972f && dir > -1.9634955f){
+		}else if( dir < -Mathf.PI * 0.375f && dir > -Mathf.PI * 0.625f){
 			eventArrowR();
 		}
 	}

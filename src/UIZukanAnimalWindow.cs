@@ -322,11 +322,11 @@ public class UIZukanAnimalWindow : MonoBehaviour {
 		// page. Right goes back, left goes forward, and the IDLE guard limits this to one page per
 		// slide.
 		float r = Mathf.Atan2(delta.x, delta.y);
-		if( r > 1.1780972f && r < 1.9634955f )
+		if( r > Mathf.PI * 0.375f && r < Mathf.PI * 0.625f )
 		{
 			eventLeft();
 		}
-		else if( r < -1.1780972f && r > -1.9634955f )
+		else if( r < -Mathf.PI * 0.375f && r > -Mathf.PI * 0.625f )
 		{
 			eventRight();
 		}
