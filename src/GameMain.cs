@@ -93,8 +93,8 @@ public class GameMain : Singleton<GameMain> {
 		op.transform.localScale = Vector3.one;
 		op.transform.localPosition = pos;
 
-		EffMoji movi = op.GetComponent<EffMoji> ();
-		movi.SetScore (n);
+		EffMoji effmoji = op.GetComponent<EffMoji> ();
+		effmoji.SetScore (n);
 	}
 
 	private void Eff_Time(int n,Vector3 pos){
@@ -273,13 +273,13 @@ public class GameMain : Singleton<GameMain> {
 
 		}
 
-		bool happy;
+		bool putAnimal;
 		// Chooses whether to place an animal from the current shuffled entry. The animal only
 		// appears in endless mode once it has been unlocked in normal mode.
 		if (flagManager.FlagGet (animalPutInfo [AnimalEndlessTable [animalEndlessCount]].flagNo) == false) {
-			happy = false;
+			putAnimal = false;
 		} else {
-			happy = true;
+			putAnimal = true;
 		}
 
 		List<int> list = new List<int> ();
@@ -308,7 +308,7 @@ public class GameMain : Singleton<GameMain> {
 		int y;
 		int x;
 
-		if (happy) {
+		if (putAnimal) {
 			no = list [UnityEngine.Random.Range (0, list.Count)];
 			y = no / md.mapSize;
 			x = no - y * md.mapSize;
@@ -534,10 +534,8 @@ public class GameMain : Singleton<GameMain> {
 
 
 	public void ChildDestroy(Transform tr){
-		foreach ( Transform n in tr) {
-			
-			GameObject op = n.gameObject;
-			Destroy (op);
+		foreach ( Transform child in tr) {
+			Destroy (child.gameObject);
 		}
 	}
 
@@ -1455,42 +1453,42 @@ public class GameMain : Singleton<GameMain> {
 
 	public void AnimalGet( int animalType ,Vector3 pos){
 		if (GameMode == MODE.GAMEENDLESS) {
-			int num;
+			int sec;
 			// The seconds given here must match the amounts stated in AnimalInfoStr.
 			switch (animalType) {
 
 			case 1:
 			default:
-				num = 5;
+				sec = 5;
 				break;
 			case 2:
-				num = 5;
+				sec = 5;
 				break;
 			case 3:
-				num = 8;
+				sec = 8;
 				break;
 			case 4:
-				num = 8;
+				sec = 8;
 				break;
 			case 5:
-				num = 10;
+				sec = 10;
 				break;
 			case 6:
-				num = 10;
+				sec = 10;
 				break;
 			case 7:
-				num = 10;
+				sec = 10;
 				break;
 			case 8:
-				num = 20;
+				sec = 20;
 				break;
 			case 9:
-				num = 30;
+				sec = 30;
 				break;
 			}
 
-			TimeAdd (num);
-			Eff_Time (num,pos);
+			TimeAdd (sec);
+			Eff_Time (sec,pos);
 		} else {
 			AnimalGetNormal (animalType,pos);
 			Eff_Animal (pos);
@@ -2076,9 +2074,8 @@ public class GameMain : Singleton<GameMain> {
 	/// Fills all ten ranking slots with a score of 0 at level 1.
 	/// </summary>
 	void Score1stInit(){
-		int score = 0;
 		for (int i = 9; i >= 0; i--) {
-			rankingData [i].score = score;
+			rankingData [i].score = 0;
 			rankingData [i].level = 1;
 		}
 	}

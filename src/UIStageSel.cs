@@ -107,9 +107,8 @@ public class UIStageSel : MonoBehaviour
 	/// ofi is the first stage index of the page, and button i shows stage ofi+i.
 	/// </summary>
 	private void StageDataSet(SCORENORMAL[] data,int ofi){
-		int ni = ofi;
 		for (int i = 0; i < 12; i++) {
-			uiStageSelButtonManager.DataSet (i,ni+i, data [ni + i]);
+			uiStageSelButtonManager.DataSet (i,ofi+i, data [ofi + i]);
 		}	
 		
 		serStarTotal.text = ""+Singleton<GameMain>.Instance.ScoreStartTotalGet();

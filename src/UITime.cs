@@ -36,12 +36,12 @@ public class UITime : MonoBehaviour
 		}
 		const int keta = 2;
 
-		int things = 10;
+		int divisor = 10;
 		for(int i = 0; i < keta; i++)
 		{
-			int num = tmp/things;
-			tmp -= num * things;
-			things /= 10;
+			int num = tmp/divisor;
+			tmp -= num * divisor;
+			divisor /= 10;
 			
 			spr[(keta-1) - i].sprite2D = gameMain.NumSprGet(num);
 		}
