@@ -147,7 +147,7 @@ public class UIZukanAnimalWindow : MonoBehaviour {
 		labelName.text = z.name;
 		labelInfo.text = z.info;
 		// The label is one-based: page 0 shows "1/10".
-		labelPage.text = string.Empty + (n+1) + "/" + pageMax;
+		labelPage.text = "" + (n+1) + "/" + pageMax;
 		ArrowSet();
 		// Kept so eventAnimalBtn opens the zoom only for collected animals.
 		animalGetFlag = z.flag;
